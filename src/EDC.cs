@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace WelroZo
@@ -79,11 +80,10 @@ namespace WelroZo
 				throw new Exception("No response from payment gateway!!");
 			
 			string txt = File.ReadAllText("PaymentPlugin.response");
-			string[] resp = txt.Split('|');
+			string[] resp = txt.Split(new char[] { '|' }, 13);
 			
-			// The file must split into at least 13 pipe-separated fields; extra fields are
-			// ignored, so a pipe inside the raw response (field 12) truncates it to the text
-			// before that pipe.
+			// The file must split into at least 13 pipe-separated fields; anything after the
+			// twelfth pipe, pipes included, is the raw response (field 12).
 			if (resp.Length < 13)
 				throw new Exception("Invalid response from payment gateway!!");
 
@@ -97,9 +97,9 @@ namespace WelroZo
 			// Boolean.Parse accepts only "True"/"False" in any case, with surrounding whitespace;
 			// anything else throws, after which the out values keep their defaults.
 			success = Boolean.Parse(resp[0]);
-			// Parsed with the current culture, so "1,250.50" reads as 1250.50 under en-US but
-			// fails or differs under a culture using a comma decimal separator.
-			approvedDebitAmount= decimal.Parse(resp[1]);
+			// The gateway writes a dot-decimal amount, so it is parsed with the invariant culture
+			// whatever the machine's culture is; "1,250.50" reads as 1250.50.
+			approvedDebitAmount= decimal.Parse(resp[1], CultureInfo.InvariantCulture);
 			txn_ref_no = resp[2].Trim();
 			remarks = resp[3].Trim();
 			message = resp[4].Trim();

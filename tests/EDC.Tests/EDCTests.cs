@@ -17,7 +17,8 @@ namespace WelroZo.Tests
 		{
 			Directory.CreateDirectory(workDir);
 			Directory.SetCurrentDirectory(workDir);
-			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			// A comma-decimal culture: the gateway's dot-decimal amount must still read right.
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		}//end of public EDCTests()
 
 		public void Dispose()
